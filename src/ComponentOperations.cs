@@ -101,7 +101,7 @@ namespace RepositoryManager.Utilities
             // This reassignment discards the CreateSearch status, so a failure there is only seen
             // through the result of this search.
             status = controller.SearchRepositoryForComponents(ctriSearch, repository, ref lstComponents);
-            if (status.Status == eStatus.achieved)
+            if (status.Status == eStatus.Success)
             {
                 return true;
             }
@@ -139,7 +139,7 @@ namespace RepositoryManager.Utilities
         /// <returns>Returns true if there were no errors, false otherwise</returns>
         public static bool GetComponentsForOperatingSystem(string strSearch, IRepository repository, ref List<IComponent> lstComponents, ref string strError)
         {
-            return GetComponentsForRepository(eSearchCriteria.operatingSystem, strSearch, repository, ref lstComponents, ref strError);
+            return GetComponentsForRepository(eSearchCriteria.OperatingSystem, strSearch, repository, ref lstComponents, ref strError);
         }
 
         /// <summary>
@@ -149,7 +149,7 @@ namespace RepositoryManager.Utilities
         {
             IController controller = Utility.CreateController();
             IStatus status = controller.GetSystemsForComponents(lstComponents, ref lstPlatforms);
-            if (status.Status == eStatus.achieved)
+            if (status.Status == eStatus.Success)
             {
                 // An empty form factor means no filtering. Null is not treated as empty and would
                 // throw on Contains.
@@ -206,7 +206,7 @@ namespace RepositoryManager.Utilities
                 List<IPlatform> filteredPlatforms = new List<IPlatform>();
                 tempComponentList.Add(component);
                 IStatus status = controller.GetSystemsForComponents(tempComponentList, ref tempPlatformsList);
-                if (status.Status == eStatus.achieved)
+                if (status.Status == eStatus.Success)
                 {
                     foreach (IPlatform platform in tempPlatformsList)
                     {
@@ -259,7 +259,7 @@ namespace RepositoryManager.Utilities
         {
             IController controller = Utility.CreateController();
             IStatus status = controller.GetSystemsForComponents(lstComponents, ref lstPlatforms);
-            if (status.Status == eStatus.achieved)
+            if (status.Status == eStatus.Success)
             {
                 return true;
             }
@@ -283,7 +283,7 @@ namespace RepositoryManager.Utilities
         {
             IController controller = Utility.CreateController();
             IStatus status = controller.GetOSesForComponents(lstComponents, ref lstOSes);
-            if (status.Status == eStatus.achieved)
+            if (status.Status == eStatus.Success)
             {
                 return true;
             }
@@ -310,7 +310,7 @@ namespace RepositoryManager.Utilities
                 List<IComponent> components = new List<IComponent>();
                 components.Add(component);
                 IStatus status = controller.GetBundlesForComponents(components, ref lstBundles);
-                if (status.Status == eStatus.achieved)
+                if (status.Status == eStatus.Success)
                 {
                     // Stops at the first component with no bundle. isUnAssigned therefore means
                     // "at least one component is unassigned", not "all are".
@@ -345,10 +345,10 @@ namespace RepositoryManager.Utilities
             {
                 ctriSearch.Criteria.Add(criteria, strSearch);
             }
-            if (status.Status == eStatus.achieved)
+            if (status.Status == eStatus.Success)
             {
                 status = controller.SearchComponentsForComponents(ctriSearch, lstComponents, ref lstResults);
-                if (status.Status == eStatus.achieved)
+                if (status.Status == eStatus.Success)
                 {
                     return true;
                 }
@@ -377,7 +377,7 @@ namespace RepositoryManager.Utilities
             components.Add(component);
             List<IPlatform> platforms = new List<IPlatform>();
             status = controller.GetSystemsForComponents(components, ref platforms);
-            if (status.Status == eStatus.achieved)
+            if (status.Status == eStatus.Success)
             {
                 // A blank form factor, or a component with no known platforms, passes the filter.
                 // An unsupported component is therefore never dropped by the form factor filter.
@@ -434,7 +434,7 @@ namespace RepositoryManager.Utilities
                 {
                     status = controller.SearchBundlesForComponents(filter, lstBundles, ref lstTempOutputComponents);
                 }
-                if (status.Status == eStatus.achieved)
+                if (status.Status == eStatus.Success)
                 {
                     // With no filters, a new list is assigned, so the caller's list instance is
                     // replaced rather than filled.
@@ -477,7 +477,7 @@ namespace RepositoryManager.Utilities
                                 // A false result with a failed status means the lookup itself
                                 // failed, not a mismatch, so it aborts instead of dropping the
                                 // component.
-                                if (status.Status == eStatus.achieved)
+                                if (status.Status == eStatus.Success)
                                 {
                                     lstTempOutputComponents.RemoveAt(i);
                                 }
@@ -513,7 +513,7 @@ namespace RepositoryManager.Utilities
                             // Must be the latest version.
                             // Need to find the latest version of each component.
                             status = controller.LatestVersions(lstTempOutputComponents, ref lstComponents);
-                            if (status.Status == eStatus.achieved)
+                            if (status.Status == eStatus.Success)
                             {
                                 lstTempOutputComponents.Clear();
                                 lstTempOutputComponents.AddRange(lstComponents);
@@ -571,7 +571,7 @@ namespace RepositoryManager.Utilities
                             // Must really only want the latest version if we've gotten here..
                             // Need to find the latest version of each component.
                             status = controller.LatestVersions(lstTempOutputComponents, ref lstComponents);
-                            if (status.Status == eStatus.achieved)
+                            if (status.Status == eStatus.Success)
                             {
                                 lstTempOutputComponents.Clear();
                                 lstTempOutputComponents.AddRange(lstComponents);
@@ -664,7 +664,7 @@ namespace RepositoryManager.Utilities
                         status = controller.CreateSearch(ref OS_Search);
                         // This exit leaves strError untouched, so callers get false with no
                         // message.
-                        if ((status.Status != eStatus.achieved) || (OS_Search == null))
+                        if ((status.Status != eStatus.Success) || (OS_Search == null))
                         {
                             return false;
                         }
@@ -690,9 +690,9 @@ namespace RepositoryManager.Utilities
                         }
                         if (searchOSes != null)
                         {
-                            OS_Search.Criteria.Add(eSearchCriteria.operatingSystem, searchOSes.ToString());
+                            OS_Search.Criteria.Add(eSearchCriteria.OperatingSystem, searchOSes.ToString());
                             status = controller.SearchComponentsForComponents(OS_Search, lstTempOutputComponents, ref lstComponents);
-                            if (status.Status == eStatus.achieved)
+                            if (status.Status == eStatus.Success)
                             {
                                 lstTempOutputComponents.Clear();
                                 lstTempOutputComponents.AddRange(lstComponents);
@@ -707,7 +707,7 @@ namespace RepositoryManager.Utilities
                     // Every non-continued filter ends here. Its criterion, possibly overridden
                     // above, is applied to the current working list.
                     status = controller.SearchComponentsForComponents(filter, lstTempOutputComponents, ref lstComponents);
-                    if (status.Status == eStatus.achieved)
+                    if (status.Status == eStatus.Success)
                     {
                         lstTempOutputComponents.Clear();
                         lstTempOutputComponents.AddRange(lstComponents);
@@ -733,7 +733,7 @@ namespace RepositoryManager.Utilities
                         List<IBundle> tmpBundles = new List<IBundle>();
                         tmpComponents.Add(lstComponents[i]);
                         status = controller.GetBundlesForComponents(tmpComponents, ref tmpBundles);
-                        if ((status.Status == eStatus.achieved) && (tmpBundles.Count > 0))
+                        if ((status.Status == eStatus.Success) && (tmpBundles.Count > 0))
                         {
                             lstComponents.RemoveAt(i);
                         }
@@ -781,7 +781,7 @@ namespace RepositoryManager.Utilities
         {
             IController controller = Utility.CreateController();
             IStatus status = controller.GetBundlesForComponents(lstComponents, ref lstBundles);
-            if (status.Status == eStatus.achieved)
+            if (status.Status == eStatus.Success)
             {
                 return true;
             }
@@ -852,7 +852,7 @@ namespace RepositoryManager.Utilities
         {
             IController controller = Utility.CreateController();
             IStatus status = controller.GetDevicesForComponents(lstComponents, ref lstDevices);
-            if (status.Status == eStatus.achieved)
+            if (status.Status == eStatus.Success)
             {
                 return true;
             }
@@ -871,7 +871,7 @@ namespace RepositoryManager.Utilities
                 ISearch ctriSearch = null;
                 IStatus status = controller.CreateSearch(ref ctriSearch);
                 List<IComponent> lstComponents = new List<IComponent>();
-                if (status.Status == eStatus.achieved)
+                if (status.Status == eStatus.Success)
                 {
                     // These three words are matched by file name; any other text is used as a
                     // device search.
@@ -884,10 +884,10 @@ namespace RepositoryManager.Utilities
                         ctriSearch.Criteria.Add(eSearchCriteria.devices, strSearch);
                     }
                     status = controller.SearchRepositoryForComponents(ctriSearch, repository, ref lstComponents);
-                    if (status.Status == eStatus.achieved)
+                    if (status.Status == eStatus.Success)
                     {
                         status = controller.GetDevicesForComponents(lstComponents, ref lstDevices);
-                        if (status.Status == eStatus.achieved)
+                        if (status.Status == eStatus.Success)
                         {
                             return true;
                         }
@@ -922,7 +922,7 @@ namespace RepositoryManager.Utilities
 
             // The validation details come back through bundleValidation, whatever the status.
             status = controller.ValidateComponentsAsBundle(lstComponents, bundle, ref bundleValidation);
-            if (status.Status == eStatus.achieved)
+            if (status.Status == eStatus.Success)
             {
                 return true;
             }

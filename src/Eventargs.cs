@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 
 using Interfaces.Applications.Objects;
-using Interfaces.RepositoryController.Source;
 
 using RepositoryManager.Utilities.Filters;
 
