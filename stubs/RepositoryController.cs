@@ -421,8 +421,6 @@ namespace RepositoryController
         {
             switch (criterion)
             {
-                case eSearchCriteria.Name:
-                    return new List<string> { component.Description };
                 case eSearchCriteria.fileName:
                     return new List<string> { component.FileName };
                 case eSearchCriteria.Version:
@@ -434,8 +432,7 @@ namespace RepositoryController
                 case eSearchCriteria.devices:
                     return component.Devices.Select(d => d.Name).Concat(component.Devices.SelectMany(d => d.PCIInfo)).ToList();
                 case eSearchCriteria.SupportedPlatforms:
-                case eSearchCriteria.FormFactor:
-                    return PlatformTexts(criterion, component.Platforms);
+                    return Models(component.Platforms);
                 default:
                     return null;
             }
@@ -454,8 +451,7 @@ namespace RepositoryController
                 case eSearchCriteria.Version:
                     return new List<string> { bundle.Version };
                 case eSearchCriteria.SupportedPlatforms:
-                case eSearchCriteria.FormFactor:
-                    return PlatformTexts(criterion, bundle.Platforms);
+                    return Models(bundle.Platforms);
                 case eSearchCriteria.fileName:
                 case eSearchCriteria.UpdateType:
                 case eSearchCriteria.OperatingSystem:
@@ -472,15 +468,15 @@ namespace RepositoryController
         }
 
         /// <summary>
-        /// Model names or form factors; an item with no platforms is generic and is not narrowed.
+        /// The model names; an item with no platforms is generic and is not narrowed.
         /// </summary>
-        static List<string> PlatformTexts(eSearchCriteria criterion, List<Platform> lstPlatforms)
+        static List<string> Models(List<Platform> lstPlatforms)
         {
             if (lstPlatforms.Count == 0)
             {
                 return null;
             }
-            return lstPlatforms.Select(p => criterion == eSearchCriteria.FormFactor ? p.FormFactor : p.ModelName).ToList();
+            return lstPlatforms.Select(p => p.ModelName).ToList();
         }
 
         /// <summary>

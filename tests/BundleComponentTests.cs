@@ -16,16 +16,6 @@ namespace RepositoryManager.Utilities.Tests
         readonly IRepository m_repository = Load();
         string m_strError = "";
 
-        const string UserBundle = "6f1c2a3e-0b4d-4c5e-9a7f-1e2d3c4b5a69";
-
-        static string ComponentsOf(IBundle bundle)
-        {
-            List<IComponent> lstComponents = null;
-            string strError = "";
-            Assert.True(ComponentOperations.GetComponentsForBundles(new SearchFilters(), new List<IBundle> { bundle }, ref lstComponents, ref strError));
-            return Names(lstComponents);
-        }
-
         static string Systems(IEnumerable<IPlatform> platforms)
         {
             return string.Join(",", platforms.Select(p => p.BrandName + " " + p.ModelName).OrderBy(s => s));

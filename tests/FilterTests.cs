@@ -25,8 +25,6 @@ namespace RepositoryManager.Utilities.Tests
             return Names(Components(m_repository, FiltersOf(arrFilters)));
         }
 
-        const string UserBundle = "6f1c2a3e-0b4d-4c5e-9a7f-1e2d3c4b5a69";
-
         [Fact]
         public void FormFactorKeepsItemsOfTheChosenFormFactorsAndGenericBundles()
         {

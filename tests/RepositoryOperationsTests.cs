@@ -32,14 +32,6 @@ namespace RepositoryManager.Utilities.Tests
             return repository;
         }
 
-        static string ComponentsOf(IBundle bundle)
-        {
-            List<IComponent> lstComponents = null;
-            string strError = "";
-            Assert.True(ComponentOperations.GetComponentsForBundles(new SearchFilters(), new List<IBundle> { bundle }, ref lstComponents, ref strError));
-            return Names(lstComponents);
-        }
-
         [Fact]
         public void LoadRepositoryReadsLocalAndRemoteFiles()
         {

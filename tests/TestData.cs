@@ -22,6 +22,7 @@ namespace RepositoryManager.Utilities.Tests
     {
         public static readonly string SampleFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sample");
         public static readonly string SamplePath = Path.Combine(SampleFolder, "Sample.xml");
+        public const string UserBundle = "6f1c2a3e-0b4d-4c5e-9a7f-1e2d3c4b5a69";
 
         static TestData()
         {
@@ -90,6 +91,14 @@ namespace RepositoryManager.Utilities.Tests
         public static IComponent Component(IRepository repository, string strFileName)
         {
             return Components(repository).Single(c => c.FileName == strFileName);
+        }
+
+        public static string ComponentsOf(IBundle bundle)
+        {
+            List<IComponent> lstComponents = null;
+            string strError = "";
+            Assert.True(ComponentOperations.GetComponentsForBundles(new SearchFilters(), new List<IBundle> { bundle }, ref lstComponents, ref strError), strError);
+            return Names(lstComponents);
         }
 
         public static SearchFilters FiltersOf(params SearchFilterBase[] arrFilters)
