@@ -48,7 +48,7 @@ namespace RepositoryManager.Utilities
                     drBundle["Name"] = bundle.Name;
                     drBundle["Description"] = bundle.Description;
                     // When the date text parses, only the date part is stored in the DateTime
-                    // column; otherwise the raw text is stored and the column has to convert it.
+                    // column; otherwise the date is left empty.
                     DateTime dtDate = DateTime.Now;
                     if (DateTime.TryParse(bundle.Date, out dtDate))
                     {
@@ -56,7 +56,7 @@ namespace RepositoryManager.Utilities
                     }
                     else
                     {
-                        drBundle["Date"] = bundle.Date;
+                        drBundle["Date"] = DBNull.Value;
                     }
                     drBundle["Version"] = bundle.Version;
                     drBundle["OS"] = bundle.OSType;
@@ -365,12 +365,13 @@ namespace RepositoryManager.Utilities
                             List<IBundle> lstBundleTemp = new List<IBundle>();
                             lstBundleTemp.Add(lstOrigList[i]);
                             List<IDevice> deviceList = new List<IDevice>();
-                            ComponentOperations.GetComponentsForBundles(new SearchFilters(), lstBundleTemp, ref lstComps, ref strError);
+                            if (ComponentOperations.GetComponentsForBundles(new SearchFilters(), lstBundleTemp, ref lstComps, ref strError) == false)
+                                return false;
                             bool pcifound = false;
-                            // If the device lookup fails, pcifound stays false and the bundle is
-                            // removed instead of the search being aborted; strError may still hold
-                            // the lookup message even though the method returns true.
-                            if (ComponentOperations.GetDevicesForComponents(lstComps, ref deviceList, ref strError))
+                            // A failed device lookup ends the search with its error text.
+                            if (ComponentOperations.GetDevicesForComponents(lstComps, ref deviceList, ref strError) == false)
+                                return false;
+                            else
                             {
                                 foreach (IDevice dev in deviceList)
                                 {
@@ -771,13 +772,18 @@ namespace RepositoryManager.Utilities
             if (lstBundles == null)
                 return false;
             lstValidationResults = new List<IBundleValidation>();
-            // Every bundle in lstBundles gets the copy attempt, not only the selected ones; a
-            // bundle is counted as changed when the copy succeeds, and its validation is recorded
-            // only when it has messages.
+            // Only the selected bundles get the copy attempt, the others have their validation
+            // recorded; a bundle is counted as changed when the copy succeeds, and its validation
+            // is recorded only when it has messages.
             for (int i = 0; i < lstBundles.Count; i++)
             {
                 IBundle bundle = lstBundles[i];
-                if (AddComponentsToBundle(lstComponents, bundle, ref validationResult))
+                if (lstDistinct.Contains(bundle) == false)
+                {
+                    Utility.CreateController().ValidateComponentsAsBundle(lstComponents, bundle, ref validationResult);
+                    lstValidationResults.Add(validationResult);
+                }
+                else if (AddComponentsToBundle(lstComponents, bundle, ref validationResult))
                 {
                     if (validationResult.ValidationResults.Count > 0)
                     {

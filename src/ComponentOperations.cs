@@ -599,10 +599,12 @@ namespace RepositoryManager.Utilities
                                 List<IDevice> tempDeviceList = new List<IDevice>();
                                 tempComponentList.Add(lstTempOutputComponents[i]);
                                 bool blnComponentFound = false;
-                                // A failed device lookup is treated as "no match" and the
-                                // component is removed. The error text is left in strError even
-                                // though the overall call may still return true.
-                                if (GetDevicesForComponents(tempComponentList, ref tempDeviceList, ref strError))
+                                // A failed device lookup ends the call with its error text.
+                                if (GetDevicesForComponents(tempComponentList, ref tempDeviceList, ref strError) == false)
+                                {
+                                    return false;
+                                }
+                                else
                                 {
                                     foreach (IDevice device in tempDeviceList)
                                     {
@@ -662,10 +664,9 @@ namespace RepositoryManager.Utilities
                         // Step 1 create a list of components that are OS types only - 
                         ISearch OS_Search = null;
                         status = controller.CreateSearch(ref OS_Search);
-                        // This exit leaves strError untouched, so callers get false with no
-                        // message.
                         if ((status.Status != eStatus.Success) || (OS_Search == null))
                         {
+                            strError = status.Message;
                             return false;
                         }
                         OperatingSystems searchOSes = null;

@@ -134,11 +134,8 @@ namespace RepositoryManager.Utilities
                     {
                         // Broadcast the change
                         OnCheckBoxClicked(_checked);
-                        // The cell is repainted only when a handler is attached; with no
-                        // subscriber, the flag flips but the glyph keeps its old look until the
-                        // next repaint.
-                        this.DataGridView.InvalidateCell(this);
                     }
+                    this.DataGridView.InvalidateCell(this);
                 }
 
                 // The base handler runs for every click, whether or not it landed on the glyph.

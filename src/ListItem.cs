@@ -26,8 +26,7 @@ namespace RepositoryManager.Utilities
 
         /// <summary>
         /// Equal when both Text and Value match. Value must be non-null on this instance, or the
-        /// call throws. GetHashCode stays reference-based, so equal items can still land in
-        /// different hash buckets.
+        /// call throws. GetHashCode follows Text, so equal items land in the same hash bucket.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -41,7 +40,7 @@ namespace RepositoryManager.Utilities
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (Text ?? "").GetHashCode();
         }
     }
 }

@@ -186,8 +186,7 @@ namespace RepositoryManager.Utilities
         public static bool IsLoaded(string strRepositoryName, string strRepositoryLocation, ref IRepository repository)
         {
             repository = null;
-            // A null name throws here before the empty-name location search is reached.
-            if (m_hashRepositories.ContainsKey(strRepositoryName))
+            if (strRepositoryName != null && m_hashRepositories.ContainsKey(strRepositoryName))
             {
                 repository = m_hashRepositories[strRepositoryName];
                 return true;

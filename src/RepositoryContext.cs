@@ -38,7 +38,7 @@ namespace RepositoryManager.Utilities
             {
                 if (value != null)
                 {
-                    List<IBundle> lstTempBundle = value;
+                    List<IBundle> lstTempBundle = new List<IBundle>(value);
                     m_lstBundles.Clear();
                     m_lstBundles.AddRange(lstTempBundle);
                 }
@@ -55,7 +55,7 @@ namespace RepositoryManager.Utilities
             {
                 if (value != null)
                 {
-                    List<IComponent> lstTempComponent = value;
+                    List<IComponent> lstTempComponent = new List<IComponent>(value);
                     m_lstComponents.Clear();
                     m_lstComponents.AddRange(lstTempComponent);
                 }
@@ -72,7 +72,7 @@ namespace RepositoryManager.Utilities
             {
                 if (value != null)
                 {
-                    List<IComponent> lstTempComponent = value;
+                    List<IComponent> lstTempComponent = new List<IComponent>(value);
                     m_lstSelectedComponents.Clear();
                     m_lstSelectedComponents.AddRange(lstTempComponent);
                 }
@@ -89,7 +89,7 @@ namespace RepositoryManager.Utilities
             {
                 if (value != null)
                 {
-                    List<IBundle> lstTempBundle = value;
+                    List<IBundle> lstTempBundle = new List<IBundle>(value);
                     m_lstSelectedBundles.Clear();
                     m_lstSelectedBundles.AddRange(lstTempBundle);
                 }
@@ -106,7 +106,7 @@ namespace RepositoryManager.Utilities
             {
                 if (value != null)
                 {
-                    List<string> lstTempBundleId = value;
+                    List<string> lstTempBundleId = new List<string>(value);
                     m_lstSelectedBundleIds.Clear();
                     m_lstSelectedBundleIds.AddRange(lstTempBundleId);
                 }
@@ -123,7 +123,7 @@ namespace RepositoryManager.Utilities
             {
                 if (value != null)
                 {
-                    List<string> lstTempComponentId = value;
+                    List<string> lstTempComponentId = new List<string>(value);
                     m_lstSelectedComponentIds.Clear();
                     m_lstSelectedComponentIds.AddRange(lstTempComponentId);
                 }

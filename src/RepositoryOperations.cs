@@ -110,12 +110,11 @@ namespace RepositoryManager.Utilities
 
         /// <summary>
         /// Matches on an exact, case-sensitive OSCode and returns the first hit, or null when none
-        /// exists. This throws if lstInvCols is null, which can happen when the destination
-        /// returned no collector data.
+        /// exists or the destination returned no collector data.
         /// </summary>
         private static IInventoryComponent FindCorrespondingInvCol(IInventoryComponent sourceInvCol, List<IInventoryComponent> lstInvCols)
         {
-            IInventoryComponent foundMatch = lstInvCols.FirstOrDefault(invCom => invCom.OSCode == sourceInvCol.OSCode);
+            IInventoryComponent foundMatch = lstInvCols?.FirstOrDefault(invCom => invCom.OSCode == sourceInvCol.OSCode);
             return foundMatch;
         }
 
@@ -193,7 +192,7 @@ namespace RepositoryManager.Utilities
         }
 
         /// <summary>
-        /// On failure strError is left untouched even though false is returned. Collectors are
+        /// On failure strError holds the controller's message. Collectors are
         /// copied from the repository that owns the first bundle only. lstBundles must not be null,
         /// because Count is read after the add.
         /// </summary>
@@ -211,12 +210,12 @@ namespace RepositoryManager.Utilities
                 }
                 return true;
             }
+            strError = status.Message;
             return false;
         }
 
         /// <summary>
-        /// Unlike CloneBundleInRepository, this does not set strError on failure, and it copies no
-        /// inventory collectors.
+        /// Unlike CloneBundleInRepository, this copies no inventory collectors.
         /// </summary>
         public static bool CloneBundlesInRepository(List<IBundle> lstBundles, IRepository destinationRepository, ref string strError)
         {
@@ -228,12 +227,12 @@ namespace RepositoryManager.Utilities
             {
                 return true;
             }
+            strError = status.Message;
             return false;
         }
 
         /// <summary>
-        /// Collectors are copied based on the first component's repository only. strError is not
-        /// set on failure.
+        /// Collectors are copied based on the first component's repository only.
         /// </summary>
         public static bool AddComponentsToRepository(List<IComponent> lstComponents, IRepository repository, ref string strError)
         {
@@ -249,6 +248,7 @@ namespace RepositoryManager.Utilities
                 }
                 return true;
             }
+            strError = status.Message;
             return false;
         }
 
@@ -450,9 +450,8 @@ namespace RepositoryManager.Utilities
 
         /// <summary>
         /// Merges the systems found for components with those found for bundles, skipping any
-        /// platform already present by List.Contains equality. Always returns true for a non-null
-        /// repository, even when steps fail; strError then holds the last status message, which may
-        /// describe success.
+        /// platform already present by List.Contains equality. Returns false when a step fails;
+        /// strError then holds that step's status message.
         /// </summary>
         public static bool GetSytemsForRepository(IRepository repository, ref List<IPlatform> lstPlatforms, ref string strError)
         {
@@ -471,9 +470,12 @@ namespace RepositoryManager.Utilities
                     status = controller.SearchRepositoryForComponents(search, repository, ref lstComponents);
                     if (status.Status == eStatus.Success)
                     {
-                        // This status is overwritten by the bundle search, so a component-side
-                        // failure is not reported.
                         status = controller.GetSystemsForComponents(lstComponents, ref lstPlatforms);
+                    }
+                    if (status.Status != eStatus.Success)
+                    {
+                        strError = status.Message;
+                        return false;
                     }
                     status = controller.SearchRepositoryForBundles(search, repository, ref lstBundles);
                     if (status.Status == eStatus.Success)
@@ -492,7 +494,7 @@ namespace RepositoryManager.Utilities
                     }
                 }
                 strError = status.Message;
-                return true;
+                return status.Status == eStatus.Success;
             }
             strError = "GetSytemsForRepository - Null Repository Object Provided";
             return false;

@@ -455,10 +455,10 @@ namespace RepositoryManager.Utilities
 
                 try
                 {
-                    // The stream is returned true without being closed.
                     Stream stream = ftpClient.OpenRead(strPath);
                     if (stream != null)
                     {
+                        stream.Close();
                         return true;
                     }
 

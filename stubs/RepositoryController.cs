@@ -961,6 +961,9 @@ namespace RepositoryController
 
         #region Inventory collectors and drivers
 
+        /// <summary>
+        /// A repository without collectors gives no list.
+        /// </summary>
         public IStatus GetInventoryCollectorData(IRepository repository, ref List<IInventoryComponent> lstCollectors)
         {
             Repository repo = repository as Repository;
@@ -968,7 +971,7 @@ namespace RepositoryController
             {
                 return ControllerStatus.Fail("No repository given");
             }
-            lstCollectors = repo.InventoryCollectors.ToList<IInventoryComponent>();
+            lstCollectors = repo.InventoryCollectors.Count > 0 ? repo.InventoryCollectors.ToList<IInventoryComponent>() : null;
             return ControllerStatus.Ok();
         }
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq;
 using Interfaces.Applications.Objects;
 using RepositoryManager.Utilities.Filters;
@@ -50,6 +51,10 @@ namespace RepositoryManager.Utilities.Tests
             Assert.Equal(new System.DateTime(2026, 2, 5), recommended["Date"]);
             Assert.Equal("Windows", recommended["OS"]);
             Assert.Equal("User", bundles.Select("BundleId = '" + UserBundle + "'").Single()["Author"]);
+            string strUndated = CopySample();
+            File.WriteAllText(strUndated, File.ReadAllText(strUndated).Replace("date=\"2026-03-20\"", "date=\"\""));
+            bundles = BundleOperations.GetBundlesData(new SearchFilters(), Load(strUndated), ref lstBundles, ref m_strError).Tables[0];
+            Assert.Equal(System.DBNull.Value, bundles.Select("BundleId = 'R101'").Single()["Date"]);
 
             List<IComponent> lstComponents = null;
             DataTable components = ComponentOperations.GetComponentsData(new SearchFilters(), m_repository, ref lstComponents, ref m_strError).Tables[0];

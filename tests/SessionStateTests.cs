@@ -56,6 +56,7 @@ namespace RepositoryManager.Utilities.Tests
             Assert.Same(repository, found);
             Assert.True(LoadedRepositories.IsLoaded("", vanished.Location, ref found));
             Assert.Same(vanished, found);
+            Assert.True(LoadedRepositories.IsLoaded(null, vanished.Location, ref found));
             Assert.False(LoadedRepositories.IsLoaded("Unknown", vanished.Location, ref found));
         }
 
@@ -86,6 +87,11 @@ namespace RepositoryManager.Utilities.Tests
             RepositoryContext.SelectedBundleIds = new List<string> { "R100", "GONE" };
             RepositoryContext.AddSelectedComponentId("STALE.exe");
             RepositoryContext.AddSelectedComponentId("VIDEO_DRV_5.0.exe");
+            // A caller may hand back the very lists it was given.
+            RepositoryContext.Bundles = RepositoryContext.Bundles;
+            RepositoryContext.Components = RepositoryContext.Components;
+            RepositoryContext.SelectedBundleIds = RepositoryContext.SelectedBundleIds;
+            RepositoryContext.SelectedComponentIds = RepositoryContext.SelectedComponentIds;
 
             Assert.Equal("R100", Ids(RepositoryContext.SelectedBundles));
             Assert.Equal(new[] { "R100" }, RepositoryContext.SelectedBundleIds);
