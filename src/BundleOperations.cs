@@ -24,10 +24,9 @@ namespace RepositoryManager.Utilities
         /// <returns></returns>
         public static DataSet GetBundleData(List<IBundle> arrBundles)
         {
-            DataSet dsBundels = new DataSet();
-            DataTable dtTable = new DataTable();
-            dtTable = CreateBundlesDataTable();
-            dsBundels.Tables.Add(dtTable);
+            DataSet dsBundles = new DataSet();
+            DataTable dtTable = CreateBundlesDataTable();
+            dsBundles.Tables.Add(dtTable);
             // An ID counts as vendor-recommended if an r or R followed by a digit appears anywhere
             // in it; all other bundles are shown with the author "User".
             Regex rRegex = new Regex(@"[rR][0-9][0-9]*");
@@ -63,7 +62,7 @@ namespace RepositoryManager.Utilities
                     dtTable.Rows.Add(drBundle);
                 }
             }
-            return dsBundels;
+            return dsBundles;
         }
 
         /// <summary>
@@ -141,22 +140,22 @@ namespace RepositoryManager.Utilities
         private static DataTable CreateBundlesDataTable()
         {
             DataTable dtBundles = new DataTable("Bundles");
-            DataColumn dcSelected = new DataColumn("Selected", typeof(bool));
-            dtBundles.Columns.Add(dcSelected);
-            dcSelected = new DataColumn("Author", typeof(string));
-            dtBundles.Columns.Add(dcSelected);
-            dcSelected = new DataColumn("BundleId", typeof(string));
-            dtBundles.Columns.Add(dcSelected);
-            dcSelected = new DataColumn("Name", typeof(string));
-            dtBundles.Columns.Add(dcSelected);
-            dcSelected = new DataColumn("Version", typeof(string));
-            dtBundles.Columns.Add(dcSelected);
-            dcSelected = new DataColumn("OS", typeof(string));
-            dtBundles.Columns.Add(dcSelected);
-            dcSelected = new DataColumn("Date", typeof(DateTime));
-            dtBundles.Columns.Add(dcSelected);
-            dcSelected = new DataColumn("Description", typeof(string));
-            dtBundles.Columns.Add(dcSelected);
+            DataColumn dcColumn = new DataColumn("Selected", typeof(bool));
+            dtBundles.Columns.Add(dcColumn);
+            dcColumn = new DataColumn("Author", typeof(string));
+            dtBundles.Columns.Add(dcColumn);
+            dcColumn = new DataColumn("BundleId", typeof(string));
+            dtBundles.Columns.Add(dcColumn);
+            dcColumn = new DataColumn("Name", typeof(string));
+            dtBundles.Columns.Add(dcColumn);
+            dcColumn = new DataColumn("Version", typeof(string));
+            dtBundles.Columns.Add(dcColumn);
+            dcColumn = new DataColumn("OS", typeof(string));
+            dtBundles.Columns.Add(dcColumn);
+            dcColumn = new DataColumn("Date", typeof(DateTime));
+            dtBundles.Columns.Add(dcColumn);
+            dcColumn = new DataColumn("Description", typeof(string));
+            dtBundles.Columns.Add(dcColumn);
 
             return dtBundles;
         }
@@ -219,8 +218,7 @@ namespace RepositoryManager.Utilities
             foreach (SearchFilterBase filter in filters.Filters)
             {
                 eSearchCriteria sCrit = filter.SearchCriteria;
-                string strCriteria = "";
-                strCriteria = filter.ToString();
+                string strCriteria = filter.ToString();
                 search.Criteria.Clear();
                 search.Criteria.Add(sCrit, strCriteria);
                 // Form factor is checked bundle by bundle against its supported systems instead of
@@ -410,10 +408,10 @@ namespace RepositoryManager.Utilities
                     // Only for the hard drive choice are the criteria replaced by a name search on
                     // the filter text; other device choices keep the criterion added at the top of
                     // the loop.
-                    if (devices.HardDisk && ((SearchFilterBase)filter).ToString() == "hard drive")
+                    if (devices.HardDisk && filter.ToString() == "hard drive")
                     {
                         search.Criteria.Clear();
-                        search.Criteria.Add(eSearchCriteria.Name, ((SearchFilterBase)filter).ToString());
+                        search.Criteria.Add(eSearchCriteria.Name, filter.ToString());
                     }
                 }
                 else if (filter is OperatingSystems)
@@ -433,14 +431,14 @@ namespace RepositoryManager.Utilities
                     // and only the shared search runs.
                     if (os.Linux)
                     {
-                        if (((SearchFilterBase)filter).ToString() != "LLXP")
+                        if (filter.ToString() != "LLXP")
                         {
                             opSys = new OperatingSystems(false, true, false, new List<string>());
                         }
                     }
                     else if (os.Windows)
                     {
-                        if (((SearchFilterBase)filter).ToString() != "LWXP")
+                        if (filter.ToString() != "LWXP")
                         {
                             opSys = new OperatingSystems(true, false, false,new List<string>());
                         }
@@ -811,8 +809,7 @@ namespace RepositoryManager.Utilities
         public static bool AddComponentsToBundle(List<IComponent> lstComponents, IBundle bundle, ref IBundleValidation validationResult)
         {
             IController controller = Utility.CreateController();
-            IStatus s = null;
-            s = controller.CopyComponentsToBundle(lstComponents, bundle, ref validationResult);
+            IStatus s = controller.CopyComponentsToBundle(lstComponents, bundle, ref validationResult);
             IRepository repo = null;
             if (s.Status == eStatus.Success)
             {

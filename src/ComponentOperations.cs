@@ -23,18 +23,14 @@ namespace RepositoryManager.Utilities
             // The returned DataSet always holds exactly one table, named "Components", so callers
             // can read Tables[0] even when the list is null or empty.
             DataSet ds = new DataSet();
-            DataTable dtComponents = new DataTable();
-
-            dtComponents = CreateComponentsTable();
+            DataTable dtComponents = CreateComponentsTable();
             ds.Tables.Add(dtComponents);
 
             if (lstComponents != null)
             {
                 foreach (IComponent component in lstComponents)
                 {
-                    DataRow itemRow;                    
-
-                    itemRow = dtComponents.NewRow();
+                    DataRow itemRow = dtComponents.NewRow();
                     itemRow["Selected"] = false;
                     itemRow["File Name"] = component.FileName;
                     // The DateTime.Now starting value is never read, because TryParse overwrites
@@ -336,9 +332,8 @@ namespace RepositoryManager.Utilities
         public static bool SearchComponentsForComponents(eSearchCriteria criteria, string strSearch, List<IComponent> lstComponents, ref List<IComponent> lstResults, ref string strError)
         {
             IController controller = Utility.CreateController();
-            IStatus status = null;
             ISearch ctriSearch = null;
-            status = controller.CreateSearch(ref ctriSearch);
+            IStatus status = controller.CreateSearch(ref ctriSearch);
             // The criterion is added before the status is checked. A failed CreateSearch still
             // returns false below.
             if (ctriSearch != null)
@@ -410,17 +405,17 @@ namespace RepositoryManager.Utilities
             // Working list that each filter narrows in turn. lstComponents is used as the
             // controller's output and is copied back here after each step.
             List<IComponent> lstTempOutputComponents = new List<IComponent>();
-            ISearch filter = null;
+            ISearch search = null;
             IController controller = Utility.CreateController();
-            // The status from CreateSearch is ignored here. A null filter leads to a
+            // The status from CreateSearch is ignored here. A null search leads to a
             // NullReferenceException at the first criteria step, though the unassigned pass in
             // finally still runs.
-            controller.CreateSearch(ref filter);
-            if (filter != null)
+            controller.CreateSearch(ref search);
+            if (search != null)
             {
                 // An empty file name criterion is used here to fetch every component. This relies
                 // on the controller treating an empty value as "match all".
-                filter.Criteria.Add(eSearchCriteria.fileName, "");
+                search.Criteria.Add(eSearchCriteria.fileName, "");
             }
             IStatus status = null;
             try
@@ -428,11 +423,11 @@ namespace RepositoryManager.Utilities
                 // A non-null repository takes priority, and lstBundles is then ignored.
                 if (repository != null)
                 {
-                    status = controller.SearchRepositoryForComponents(filter, repository, ref lstTempOutputComponents);
+                    status = controller.SearchRepositoryForComponents(search, repository, ref lstTempOutputComponents);
                 }
                 else
                 {
-                    status = controller.SearchBundlesForComponents(filter, lstBundles, ref lstTempOutputComponents);
+                    status = controller.SearchBundlesForComponents(search, lstBundles, ref lstTempOutputComponents);
                 }
                 if (status.Status == eStatus.Success)
                 {
@@ -455,24 +450,23 @@ namespace RepositoryManager.Utilities
                 // Filters are applied in order, each to the output of the previous one. Reordering
                 // the filters can change the result, for example when "latest version" is applied
                 // before or after a date cut.
-                foreach (SearchFilterBase filter2 in filters.Filters)
+                foreach (SearchFilterBase filter in filters.Filters)
                 {
-                    eSearchCriteria currentSearchCriteria = filter2.SearchCriteria;
-                    string strSearch = "";
-                    strSearch = filter2.ToString();
+                    eSearchCriteria currentSearchCriteria = filter.SearchCriteria;
+                    string strSearch = filter.ToString();
                     // Clear-then-add limits each controller search to the current filter alone,
                     // because the candidates are already narrowed by the earlier filters.
-                    filter.Criteria.Clear(); // remove previous search constraints
-                    filter.Criteria.Add(currentSearchCriteria, strSearch); // start with the current filter only
+                    search.Criteria.Clear(); // remove previous search constraints
+                    search.Criteria.Add(currentSearchCriteria, strSearch); // start with the current filter only
                     // Form factor matching is done here per component, because the controller
                     // search is not used for it.
-                    if (filter2 is FormFactor)
+                    if (filter is FormFactor)
                     {
                         // Walks backwards because matching components are removed in place.
                         for (int i = lstTempOutputComponents.Count - 1; i >= 0; i--)
                         {
                             IComponent comp = lstTempOutputComponents[i];
-                            if (!CheckFormFactorForComponent(filter2.ToString(), comp, ref status))
+                            if (!CheckFormFactorForComponent(filter.ToString(), comp, ref status))
                             {
                                 // A false result with a failed status means the lookup itself
                                 // failed, not a mismatch, so it aborts instead of dropping the
@@ -494,19 +488,19 @@ namespace RepositoryManager.Utilities
                         lstComponents.AddRange(lstTempOutputComponents);
                         continue; // No need to process the search criteria for this filter.
                     }
-                    else if (filter2 is ComponentVersion)
+                    else if (filter is ComponentVersion)
                     {
-                        ComponentVersion cVersion = filter2 as ComponentVersion;
+                        ComponentVersion cVersion = filter as ComponentVersion;
                         if (cVersion.All)
                         {
                             // This just means use all components in the search... so don't use the version in the criteria..
-                            filter.Criteria[currentSearchCriteria] = "";
+                            search.Criteria[currentSearchCriteria] = "";
                         }
                         else if (cVersion.Contains)
                         {
                             // Sets the version criterion to the substring the user entered. The
                             // generic search at the end of the loop then applies it.
-                            filter.Criteria[currentSearchCriteria] = cVersion.ContainsString;
+                            search.Criteria[currentSearchCriteria] = cVersion.ContainsString;
                         }
                         else
                         {
@@ -528,40 +522,40 @@ namespace RepositoryManager.Utilities
                             continue; // latest version don't require a filter
                         }
                     }
-                    else if (filter2 is ReleaseDate)
+                    else if (filter is ReleaseDate)
                     {
                         // No need to check the Criteria with ReleaseDate.  All the filtering will be done here.
-                        int intHolder = 0;
+                        int i = 0;
                         DateTime componentDate = DateTime.Now;
-                        ReleaseDate releaseDate = filter2 as ReleaseDate;
+                        ReleaseDate releaseDate = filter as ReleaseDate;
                         if (releaseDate.ExactDate)
                         {
-                            intHolder = lstTempOutputComponents.Count - 1;
-                            for (; intHolder >= 0; intHolder--)
+                            i = lstTempOutputComponents.Count - 1;
+                            for (; i >= 0; i--)
                             {
                                 // A component whose date does not parse is kept under both the
                                 // exact and the prior-to date rules.
-                                if (DateTime.TryParse(lstTempOutputComponents[intHolder].Date, out componentDate))
+                                if (DateTime.TryParse(lstTempOutputComponents[i].Date, out componentDate))
                                 {
                                     if (componentDate.Date.Equals(releaseDate.ComponentReleaseDate.Date) == false)
                                     {
-                                        lstTempOutputComponents.RemoveAt(intHolder);
+                                        lstTempOutputComponents.RemoveAt(i);
                                     }
                                 }
                             }
                         }
                         else if (releaseDate.PriorTo)
                         {
-                            intHolder = lstTempOutputComponents.Count - 1;
-                            for (; intHolder >= 0; intHolder--)
+                            i = lstTempOutputComponents.Count - 1;
+                            for (; i >= 0; i--)
                             {
-                                if (DateTime.TryParse(lstTempOutputComponents[intHolder].Date, out componentDate))
+                                if (DateTime.TryParse(lstTempOutputComponents[i].Date, out componentDate))
                                 {
                                     // Prior-to is inclusive: a component dated on the cutoff day
                                     // is kept.
                                     if (componentDate.Date > releaseDate.ComponentReleaseDate.Date)
                                     {
-                                        lstTempOutputComponents.RemoveAt(intHolder);
+                                        lstTempOutputComponents.RemoveAt(i);
                                     }
                                 }
                             }
@@ -586,9 +580,9 @@ namespace RepositoryManager.Utilities
                         lstComponents.AddRange(lstTempOutputComponents);
                         continue; // No need to process the search criteria for this filter.
                     }
-                    else if (filter2 is PCIDeviceInfo)
+                    else if (filter is PCIDeviceInfo)
                     {
-                        PCIDeviceInfo devInfoFilter = (PCIDeviceInfo)filter2;
+                        PCIDeviceInfo devInfoFilter = (PCIDeviceInfo)filter;
                         if (devInfoFilter.Contains && !String.IsNullOrEmpty(devInfoFilter.PCIDeviceInfoString))
                         {
                             // Components are checked one at a time so a non-matching one can be
@@ -640,31 +634,31 @@ namespace RepositoryManager.Utilities
                         {
                             // A device filter with no text or without Contains imposes no
                             // constraint. The generic search below then runs with an empty value.
-                            filter.Criteria[currentSearchCriteria] = "";
+                            search.Criteria[currentSearchCriteria] = "";
                         }
                     }
-                    else if (filter2 is SupportedDevices)
+                    else if (filter is SupportedDevices)
                     {
-                        SupportedDevices supportedDevices = (SupportedDevices)filter2;
+                        SupportedDevices supportedDevices = (SupportedDevices)filter;
                         if (supportedDevices.HardDisk)
                         {
                             // This compares the filter's text and replaces the device criterion
                             // with a file name search on that text.
-                            if (filter2.ToString() == "hard drive")
+                            if (filter.ToString() == "hard drive")
                             {
-                                filter.Criteria.Clear();
-                                filter.Criteria.Add(eSearchCriteria.fileName, filter2.ToString());
+                                search.Criteria.Clear();
+                                search.Criteria.Add(eSearchCriteria.fileName, filter.ToString());
                             }
                         }
                     }
-                    else if (filter2 is OperatingSystems)
+                    else if (filter is OperatingSystems)
                     {
                         // Need to process the operating systems a little differently.
-                        OperatingSystems operatingSystems = (OperatingSystems)filter2;
+                        OperatingSystems operatingSystems = (OperatingSystems)filter;
                         // Step 1 create a list of components that are OS types only - 
-                        ISearch OS_Search = null;
-                        status = controller.CreateSearch(ref OS_Search);
-                        if ((status.Status != eStatus.Success) || (OS_Search == null))
+                        ISearch osSearch = null;
+                        status = controller.CreateSearch(ref osSearch);
+                        if ((status.Status != eStatus.Success) || (osSearch == null))
                         {
                             strError = status.Message;
                             return false;
@@ -674,7 +668,7 @@ namespace RepositoryManager.Utilities
                         {
                             // For the text values "LLXP" and "LWXP", searchOSes stays null and
                             // only the generic search below applies.
-                            if (filter2.ToString() != "LLXP")
+                            if (filter.ToString() != "LLXP")
                             {
                                 // Builds a family-only filter (Linux or Windows, with no specific
                                 // versions) to narrow the list before the exact OS criteria run
@@ -684,15 +678,15 @@ namespace RepositoryManager.Utilities
                         }
                         else if (operatingSystems.Windows)
                         {
-                            if (filter2.ToString() != "LWXP")
+                            if (filter.ToString() != "LWXP")
                             {
                                 searchOSes = new OperatingSystems(true, false, false, new List<String>());
                             }
                         }
                         if (searchOSes != null)
                         {
-                            OS_Search.Criteria.Add(eSearchCriteria.OperatingSystem, searchOSes.ToString());
-                            status = controller.SearchComponentsForComponents(OS_Search, lstTempOutputComponents, ref lstComponents);
+                            osSearch.Criteria.Add(eSearchCriteria.OperatingSystem, searchOSes.ToString());
+                            status = controller.SearchComponentsForComponents(osSearch, lstTempOutputComponents, ref lstComponents);
                             if (status.Status == eStatus.Success)
                             {
                                 lstTempOutputComponents.Clear();
@@ -707,7 +701,7 @@ namespace RepositoryManager.Utilities
                     }
                     // Every non-continued filter ends here. Its criterion, possibly overridden
                     // above, is applied to the current working list.
-                    status = controller.SearchComponentsForComponents(filter, lstTempOutputComponents, ref lstComponents);
+                    status = controller.SearchComponentsForComponents(search, lstTempOutputComponents, ref lstComponents);
                     if (status.Status == eStatus.Success)
                     {
                         lstTempOutputComponents.Clear();
@@ -915,14 +909,13 @@ namespace RepositoryManager.Utilities
         /// <returns>Returns true if the bundle can take the component, false if there is an error or if it cannot take the component.</returns>
         public static bool ValidateCopy(IComponent component, IBundle bundle, ref IBundleValidation bundleValidation)
         {            
-            IStatus status = null;
             IController controller = Utility.CreateController();
 
             List<IComponent> lstComponents = new List<IComponent>();
             lstComponents.Add(component);
 
             // The validation details come back through bundleValidation, whatever the status.
-            status = controller.ValidateComponentsAsBundle(lstComponents, bundle, ref bundleValidation);
+            IStatus status = controller.ValidateComponentsAsBundle(lstComponents, bundle, ref bundleValidation);
             if (status.Status == eStatus.Success)
             {
                 return true;

@@ -199,9 +199,8 @@ namespace RepositoryManager.Utilities
         public static bool AddBundlesToRepository(List<IBundle> lstBundles, IRepository destinationRepository, ref string strError)
         {
             IController controller = Utility.CreateController();
-            IStatus status = null;
 
-            status = controller.AddBundlesToRepository(lstBundles, destinationRepository);
+            IStatus status = controller.AddBundlesToRepository(lstBundles, destinationRepository);
             if (status.Status == eStatus.Success)
             {
                 if (destinationRepository != null && lstBundles.Count > 0)
@@ -220,9 +219,8 @@ namespace RepositoryManager.Utilities
         public static bool CloneBundlesInRepository(List<IBundle> lstBundles, IRepository destinationRepository, ref string strError)
         {
             IController controller = Utility.CreateController();
-            IStatus status = null;
 
-            status = controller.CloneBundlesInRepository(lstBundles, destinationRepository);
+            IStatus status = controller.CloneBundlesInRepository(lstBundles, destinationRepository);
             if (status.Status == eStatus.Success)
             {
                 return true;
@@ -237,9 +235,8 @@ namespace RepositoryManager.Utilities
         public static bool AddComponentsToRepository(List<IComponent> lstComponents, IRepository repository, ref string strError)
         {
             IController controller = Utility.CreateController();
-            IStatus status = null;
 
-            status = controller.AddComponentsToRepository(lstComponents, repository);
+            IStatus status = controller.AddComponentsToRepository(lstComponents, repository);
             if (status.Status == eStatus.Success)
             {
                 if (repository != null && lstComponents.Count > 0)
@@ -263,10 +260,9 @@ namespace RepositoryManager.Utilities
         public static bool CloneBundleInRepository(IBundle bundle, IRepository destinationRepository, string strNewName, string strNewVersion, ref string strError)
         {
             IController controller = Utility.CreateController();
-            IStatus status = null;
             List<IBundle> lstBundles = new List<IBundle>();
             lstBundles.Add(bundle);
-            status = controller.CloneBundlesInRepository(lstBundles, destinationRepository);
+            IStatus status = controller.CloneBundlesInRepository(lstBundles, destinationRepository);
             if (status.Status == eStatus.Success)
             {
                 return true;
@@ -282,10 +278,9 @@ namespace RepositoryManager.Utilities
         public static bool CloneComponentInRepository(IComponent component, IRepository destinationRepository, string strNewName, string strNewVersion, ref string strError)
         {
             IController controller = Utility.CreateController();
-            IStatus status = null;
             List<IComponent> lstComponents = new List<IComponent>();
             lstComponents.Add(component);
-            status = controller.AddComponentsToRepository(lstComponents, destinationRepository);
+            IStatus status = controller.AddComponentsToRepository(lstComponents, destinationRepository);
             if (status.Status == eStatus.Success)
             {
                 return true;
@@ -346,7 +341,6 @@ namespace RepositoryManager.Utilities
             }
             // strError is overwritten even after a partial success, so callers must check it as
             // well as the return value.
-            strError = "";
             strError = sb.ToString();
 
             return failedFilesCount < arrDupFileNames.Length;
@@ -380,9 +374,8 @@ namespace RepositoryManager.Utilities
         public static bool ExportRepositoryXML(IRepository repo, string path, string baseLocation)
         {
             IController controller = Utility.CreateController();
-            IStatus status = null;
 
-            status = controller.SaveRepositoryXML(path, baseLocation, repo);
+            IStatus status = controller.SaveRepositoryXML(path, baseLocation, repo);
             return status.Status == eStatus.Success;
         }
 
@@ -404,9 +397,8 @@ namespace RepositoryManager.Utilities
         public static bool RemoveComponentFromRepository(IComponent component, IRepository repository, ref string strError)
         {
             IController controller = Utility.CreateController();
-            IStatus status = null;
 
-            status = controller.RemoveComponentFromRepository(component, repository);
+            IStatus status = controller.RemoveComponentFromRepository(component, repository);
             if (status.Status != eStatus.Success)
             {
                 strError = status.Message;
