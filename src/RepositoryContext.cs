@@ -164,11 +164,11 @@ namespace RepositoryManager.Utilities
     /// </summary>
     public static class RepositoryContext
     {
-        static Dictionary<IRepository, RepositoryContextData> m_lstSelections;
+        static Dictionary<IRepository, RepositoryContextData> m_hashSelections;
 
         static RepositoryContext()
         {
-            m_lstSelections = new Dictionary<IRepository, RepositoryContextData>();
+            m_hashSelections = new Dictionary<IRepository, RepositoryContextData>();
         }
 
         /// <summary>
@@ -179,9 +179,9 @@ namespace RepositoryManager.Utilities
         {
             get
             {
-                if (m_lstSelections.ContainsKey(LoadedRepositories.SelectedRepository))
+                if (m_hashSelections.ContainsKey(LoadedRepositories.SelectedRepository))
                 {
-                    return m_lstSelections[LoadedRepositories.SelectedRepository].Bundles;
+                    return m_hashSelections[LoadedRepositories.SelectedRepository].Bundles;
                 }
                 return null;
             }
@@ -189,15 +189,15 @@ namespace RepositoryManager.Utilities
             {
                 if (value != null)
                 {
-                    if (!m_lstSelections.ContainsKey(LoadedRepositories.SelectedRepository))
+                    if (!m_hashSelections.ContainsKey(LoadedRepositories.SelectedRepository))
                     {
-                        RepositoryContextData lstData = new RepositoryContextData();
-                        lstData.Bundles = value;
-                        m_lstSelections.Add(LoadedRepositories.SelectedRepository, lstData);
+                        RepositoryContextData contextData = new RepositoryContextData();
+                        contextData.Bundles = value;
+                        m_hashSelections.Add(LoadedRepositories.SelectedRepository, contextData);
                     }
                     else
                     {
-                        m_lstSelections[LoadedRepositories.SelectedRepository].Bundles = value;
+                        m_hashSelections[LoadedRepositories.SelectedRepository].Bundles = value;
                     }
                 }
             }
@@ -286,7 +286,7 @@ namespace RepositoryManager.Utilities
         {
             get
             {
-                if (m_lstSelections.ContainsKey(LoadedRepositories.SelectedRepository))
+                if (m_hashSelections.ContainsKey(LoadedRepositories.SelectedRepository))
                 {
                     return GetSelectedBundles();
                 }
@@ -298,9 +298,9 @@ namespace RepositoryManager.Utilities
         {
             get
             {
-                if (m_lstSelections.ContainsKey(LoadedRepositories.SelectedRepository))
+                if (m_hashSelections.ContainsKey(LoadedRepositories.SelectedRepository))
                 {
-                    return m_lstSelections[LoadedRepositories.SelectedRepository].SelectedBundleIds;
+                    return m_hashSelections[LoadedRepositories.SelectedRepository].SelectedBundleIds;
                 }
                 return null;
             }
@@ -308,15 +308,15 @@ namespace RepositoryManager.Utilities
             {
                 if (value != null)
                 {
-                    if (!m_lstSelections.ContainsKey(LoadedRepositories.SelectedRepository))
+                    if (!m_hashSelections.ContainsKey(LoadedRepositories.SelectedRepository))
                     {
-                        RepositoryContextData lstData = new RepositoryContextData();
-                        lstData.SelectedBundleIds = value;
-                        m_lstSelections.Add(LoadedRepositories.SelectedRepository, lstData);
+                        RepositoryContextData contextData = new RepositoryContextData();
+                        contextData.SelectedBundleIds = value;
+                        m_hashSelections.Add(LoadedRepositories.SelectedRepository, contextData);
                     }
                     else
                     {
-                        m_lstSelections[LoadedRepositories.SelectedRepository].SelectedBundleIds = value;
+                        m_hashSelections[LoadedRepositories.SelectedRepository].SelectedBundleIds = value;
                     }
                 }
             }
@@ -326,9 +326,9 @@ namespace RepositoryManager.Utilities
         {
             get
             {
-                if (m_lstSelections.ContainsKey(LoadedRepositories.SelectedRepository))
+                if (m_hashSelections.ContainsKey(LoadedRepositories.SelectedRepository))
                 {
-                    return m_lstSelections[LoadedRepositories.SelectedRepository].Components;
+                    return m_hashSelections[LoadedRepositories.SelectedRepository].Components;
                 }
                 return null;
             }
@@ -336,15 +336,15 @@ namespace RepositoryManager.Utilities
             {
                 if (value != null)
                 {
-                    if (!m_lstSelections.ContainsKey(LoadedRepositories.SelectedRepository))
+                    if (!m_hashSelections.ContainsKey(LoadedRepositories.SelectedRepository))
                     {
-                        RepositoryContextData lstData = new RepositoryContextData();
-                        lstData.Components = value;
-                        m_lstSelections.Add(LoadedRepositories.SelectedRepository, lstData);
+                        RepositoryContextData contextData = new RepositoryContextData();
+                        contextData.Components = value;
+                        m_hashSelections.Add(LoadedRepositories.SelectedRepository, contextData);
                     }
                     else
                     {
-                        m_lstSelections[LoadedRepositories.SelectedRepository].Components = value;
+                        m_hashSelections[LoadedRepositories.SelectedRepository].Components = value;
                     }
                 }
             }
@@ -405,7 +405,7 @@ namespace RepositoryManager.Utilities
         {
             get
             {
-                if (m_lstSelections.ContainsKey(LoadedRepositories.SelectedRepository))
+                if (m_hashSelections.ContainsKey(LoadedRepositories.SelectedRepository))
                 {
                     return GetSelectedComponents();
                 }
@@ -417,9 +417,9 @@ namespace RepositoryManager.Utilities
         {
             get
             {
-                if (m_lstSelections.ContainsKey(LoadedRepositories.SelectedRepository))
+                if (m_hashSelections.ContainsKey(LoadedRepositories.SelectedRepository))
                 {
-                    return m_lstSelections[LoadedRepositories.SelectedRepository].SelectedComponentIds;
+                    return m_hashSelections[LoadedRepositories.SelectedRepository].SelectedComponentIds;
                 }
                 return null;
             }
@@ -427,15 +427,15 @@ namespace RepositoryManager.Utilities
             {
                 if (value != null)
                 {
-                    if (!m_lstSelections.ContainsKey(LoadedRepositories.SelectedRepository))
+                    if (!m_hashSelections.ContainsKey(LoadedRepositories.SelectedRepository))
                     {
-                        RepositoryContextData lstData = new RepositoryContextData();
-                        lstData.SelectedComponentIds = value;
-                        m_lstSelections.Add(LoadedRepositories.SelectedRepository, lstData);
+                        RepositoryContextData contextData = new RepositoryContextData();
+                        contextData.SelectedComponentIds = value;
+                        m_hashSelections.Add(LoadedRepositories.SelectedRepository, contextData);
                     }
                     else
                     {
-                        m_lstSelections[LoadedRepositories.SelectedRepository].SelectedComponentIds = value;
+                        m_hashSelections[LoadedRepositories.SelectedRepository].SelectedComponentIds = value;
                     }
                 }
             }
@@ -449,17 +449,17 @@ namespace RepositoryManager.Utilities
         {
             get
             {
-                if (m_lstSelections.ContainsKey(LoadedRepositories.SelectedRepository))
+                if (m_hashSelections.ContainsKey(LoadedRepositories.SelectedRepository))
                 {
-                    return m_lstSelections[LoadedRepositories.SelectedRepository].AllBundlesSelected;
+                    return m_hashSelections[LoadedRepositories.SelectedRepository].AllBundlesSelected;
                 }
                 return false;
             }
             set
             {
-                if (m_lstSelections.ContainsKey(LoadedRepositories.SelectedRepository))
+                if (m_hashSelections.ContainsKey(LoadedRepositories.SelectedRepository))
                 {
-                    m_lstSelections[LoadedRepositories.SelectedRepository].AllBundlesSelected = value;
+                    m_hashSelections[LoadedRepositories.SelectedRepository].AllBundlesSelected = value;
                 }
             }
         }
@@ -468,17 +468,17 @@ namespace RepositoryManager.Utilities
         {
             get
             {
-                if (m_lstSelections.ContainsKey(LoadedRepositories.SelectedRepository))
+                if (m_hashSelections.ContainsKey(LoadedRepositories.SelectedRepository))
                 {
-                    return m_lstSelections[LoadedRepositories.SelectedRepository].AllComponentsSelected;
+                    return m_hashSelections[LoadedRepositories.SelectedRepository].AllComponentsSelected;
                 }
                 return false;
             }
             set
             {
-                if (m_lstSelections.ContainsKey(LoadedRepositories.SelectedRepository))
+                if (m_hashSelections.ContainsKey(LoadedRepositories.SelectedRepository))
                 {
-                    m_lstSelections[LoadedRepositories.SelectedRepository].AllComponentsSelected = value;
+                    m_hashSelections[LoadedRepositories.SelectedRepository].AllComponentsSelected = value;
                 }
             }
         }
