@@ -21,10 +21,10 @@ namespace RepositoryManager.Utilities
 			
 		}
 
-		private static RepositoryManager.Utilities.Filters.SearchFilters m_Filters;
+		private static SearchFilters m_Filters;
 
-		private static RepositoryManager.Utilities.Filters.SearchFilters _filters1 = new RepositoryManager.Utilities.Filters.SearchFilters();
-		private static RepositoryManager.Utilities.Filters.SearchFilters _filters2 = new RepositoryManager.Utilities.Filters.SearchFilters();
+		private static SearchFilters _filters1 = new SearchFilters();
+		private static SearchFilters _filters2 = new SearchFilters();
 		private static SerializedFilter m_selectedFilter;
 
 		private static SerializedFilter _selectedFilter1 = new SerializedFilter();
@@ -32,10 +32,10 @@ namespace RepositoryManager.Utilities
 	
 		public static event ButtonClickDelegate OnToggleFilters;
 		
-		private static void AssignFilter(RepositoryManager.Utilities.Filters.SearchFilters filter)
+		private static void AssignFilter(SearchFilters filter)
 		{
 			// Null is replaced by an empty set, so Filters is never null.
-			if (filter == null) filter = new RepositoryManager.Utilities.Filters.SearchFilters();
+			if (filter == null) filter = new SearchFilters();
 			// The active slot is found by reference. The new object replaces the active slot, so
 			// toggling back later keeps the assignment.
 			if (m_Filters == _filters1)
@@ -82,7 +82,7 @@ namespace RepositoryManager.Utilities
 		}
 		
 		// Properties
-		public static RepositoryManager.Utilities.Filters.SearchFilters Filters
+		public static SearchFilters Filters
 		{
 			get {return m_Filters;}
 			set { AssignFilter(value);}

@@ -89,7 +89,7 @@ namespace RepositoryManager.Utilities
         /// <summary>
         /// Bundle Name to export to
         /// </summary>
-        public string strBundleName = Utilities.Utility.GetNewBundleName();
+        public string strBundleName = Utility.GetNewBundleName();
 
         /// <summary>
         /// Bundle Version to export to

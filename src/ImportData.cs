@@ -13,7 +13,7 @@ namespace RepositoryManager.Utilities
         /// <summary>
         /// Import Data attributes
         /// </summary>
-        public string RepositorySource = Utilities.Utility.RemoteRepositoryPath;
+        public string RepositorySource = Utility.RemoteRepositoryPath;
         /// <summary>
         /// Most flags here default to true, so a new object means "everything selected" until the
         /// dialog clears them.

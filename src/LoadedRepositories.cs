@@ -50,7 +50,7 @@ namespace RepositoryManager.Utilities
         {
             // The key is the name that Utility.GetRepositoryName derives, which may differ from
             // repository.Name.
-            string strName = Utilities.Utility.GetRepositoryName(repository);
+            string strName = Utility.GetRepositoryName(repository);
             return AddRepository(strName, repository, bSelected);
         }
 

@@ -31,7 +31,7 @@ namespace RepositoryManager.Utilities
         /// <param name="repository">the repository that needs to be added</param>
         public static void AddRepository(IRepository repository)
         {
-            string strName = Utilities.Utility.GetRepositoryName(repository);
+            string strName = Utility.GetRepositoryName(repository);
             // The Contains check keeps each name at most once, which lets a single Remove clear
             // it.
             if (!m_lstChangedRepositories.Contains(strName))
@@ -48,7 +48,7 @@ namespace RepositoryManager.Utilities
         /// <param name="repository">Repository</param>        
         public static void RemoveRepository(IRepository repository)
         {
-            string strName = Utilities.Utility.GetRepositoryName(repository);
+            string strName = Utility.GetRepositoryName(repository);
             m_lstChangedRepositories.Remove(strName);
         }
 
@@ -68,7 +68,7 @@ namespace RepositoryManager.Utilities
         /// <returns>False, if not found</returns>
         public static bool DoRefresh(IRepository repository)
         {
-            string strName = Utilities.Utility.GetRepositoryName(repository);
+            string strName = Utility.GetRepositoryName(repository);
             // Checking does not clear the entry; callers must call RemoveRepository once
             // refreshed.
             return m_lstChangedRepositories.Contains(strName);           

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Interfaces.Applications.Objects;
+using RepositoryManager.Utilities.Filters;
 
 namespace RepositoryManager.Utilities
 {
@@ -81,7 +82,7 @@ namespace RepositoryManager.Utilities
             ComponentOperations.GetDevicesForComponents(m_lstComponents, ref m_lstDevices, ref strError);
 
             // 2. Get all the bundles
-            if (false == BundleOperations.GetBundlesForRepository(new RepositoryManager.Utilities.Filters.SearchFilters(), repository, ref lstBundles, ref strError))
+            if (false == BundleOperations.GetBundlesForRepository(new SearchFilters(), repository, ref lstBundles, ref strError))
             {
                 return false;
             }            

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.Windows.Forms;
-using RepositoryManager;
-using System.Security.Cryptography;
+using Interfaces.Applications.Objects;
 
 namespace RepositoryManager.Utilities
 {
@@ -49,10 +47,10 @@ namespace RepositoryManager.Utilities
             }
         }
 
-        public static RepositoryInformation GetSummary(Interfaces.Applications.Objects.IRepository repository)
+        public static RepositoryInformation GetSummary(IRepository repository)
         {
             string strRepositoryName = Utility.GetRepositoryName(repository);
-            return RepositorySummaries.GetSummary(strRepositoryName);
+            return GetSummary(strRepositoryName);
         }
 
         /// <summary>
@@ -87,16 +85,16 @@ namespace RepositoryManager.Utilities
         /// <summary>
         /// Force a refresh of the repository summary
         /// </summary>
-        public static void RefreshSummary(Interfaces.Applications.Objects.IRepository repository)
+        public static void RefreshSummary(IRepository repository)
         {
             // get repository information
             RepositoryInformation info = new RepositoryInformation();
             string strRepositoryName = Utility.GetRepositoryName(repository);
             // Passed by reference to RefreshRepositoryInfo; its value afterwards is not used here.
-            string strPath = "";    // we already have the repository, but this is a more generic solution
+            string strError = "";
             // Only a successful re-read replaces the stored summary; on failure the previous
             // summary, if any, stays in the table.
-            if(info.RefreshRepositoryInfo(repository, ref strPath)){
+            if(info.RefreshRepositoryInfo(repository, ref strError)){
                 AddSummary(strRepositoryName, info);
             }
 

@@ -8,8 +8,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using RepositoryController;
 using RepositoryManager.Utilities.Filters;
@@ -273,9 +271,8 @@ namespace RepositoryManager.Utilities
 
         public static bool IsInitClientMode()
         {
-            bool bExists = false;
             string filePath = string.Format("{0}{1}ClientMode.tmp", GetAppDir(), Path.DirectorySeparatorChar);
-            bExists = System.IO.File.Exists(filePath);
+            bool bExists = System.IO.File.Exists(filePath);
 
             return bExists;
         }
@@ -764,7 +761,7 @@ namespace RepositoryManager.Utilities
             {
                 // Case-insensitive exact match. Differences in path form, such as a trailing
                 // slash, still count as a different repository.
-                return (repository.Location.ToUpper().Equals(getDefaultCatalogPath().ToUpper()));
+                return (repository.Location.ToUpper().Equals(defaultCatalogPath.ToUpper()));
             }
         }
 
@@ -875,12 +872,11 @@ namespace RepositoryManager.Utilities
 				return true;
 			}
 
-			string strValue = strModel;
-			for (int i = 0; i < strValue.Length; i++)
+			for (int i = 0; i < strModel.Length; i++)
 			{
-				if (char.IsDigit(strValue[i]))
+				if (char.IsDigit(strModel[i]))
 				{
-					int curNumber = strValue[i] - '0';
+					int curNumber = strModel[i] - '0';
 					iModel = iModel * 10;
 					iModel = iModel + curNumber;
 				}
